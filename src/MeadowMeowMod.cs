@@ -2,7 +2,6 @@ using BepInEx;
 using BepInEx.Logging;
 using PushToMeowMod;
 using RainMeadow;
-using Steamworks;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,4 @@
 // Stand-in for the game, its Unity engine and the PushToMeowMod mod.
-using System;
-
 namespace UnityEngine
 {
     public class MonoBehaviour
@@ -13,7 +11,7 @@ namespace PushToMeowMod
     public class PushToMeowMain
     {
         // A null player has no creature to meow, and fails.
-        public void DoMeow(Player player, bool isShortMeow) => Console.WriteLine(player.name + (isShortMeow ? " meows short" : " meows long"));
+        public void DoMeow(Player player, bool isShortMeow) => System.Console.WriteLine(player.name + (isShortMeow ? " meows short" : " meows long"));
     }
 }
 

@@ -9,7 +9,7 @@ namespace MonoMod.RuntimeDetour
 {
     public class Hook
     {
-        static readonly Dictionary<MethodBase, MethodInfo> hooks = new();
+        static readonly Dictionary<MethodBase, (MethodInfo, Delegate)> hooks = new();
 
         // Set by orig, whose call re-enters the patch, so that this one call runs the original.
         [ThreadStatic]
@@ -17,7 +17,12 @@ namespace MonoMod.RuntimeDetour
 
         public Hook(MethodBase from, MethodInfo to)
         {
-            hooks[from] = to;
+            Type origType = to.GetParameters()[0].ParameterType;
+            ParameterExpression[] parameters = Array.ConvertAll(origType.GetMethod("Invoke").GetParameters(), p => Expression.Parameter(p.ParameterType));
+            Delegate orig = Expression.Lambda(origType, Expression.Block(
+                Expression.Assign(Expression.Field(null, typeof(Hook), nameof(passThrough)), Expression.Constant(true)),
+                Expression.Call(parameters[0], (MethodInfo)from, parameters[1..])), parameters).Compile();
+            hooks[from] = (to, orig);
             new Harmony(to.Name).Patch(from, new HarmonyMethod(typeof(Hook), nameof(Prefix)));
         }
 
@@ -28,12 +33,7 @@ namespace MonoMod.RuntimeDetour
                 passThrough = false;
                 return true;
             }
-            MethodInfo to = hooks[__originalMethod];
-            Type origType = to.GetParameters()[0].ParameterType;
-            ParameterExpression[] parameters = Array.ConvertAll(origType.GetMethod("Invoke").GetParameters(), p => Expression.Parameter(p.ParameterType));
-            Delegate orig = Expression.Lambda(origType, Expression.Block(
-                Expression.Assign(Expression.Field(null, typeof(Hook), nameof(passThrough)), Expression.Constant(true)),
-                Expression.Call(parameters[0], (MethodInfo)__originalMethod, parameters[1..])), parameters).Compile();
+            (MethodInfo to, Delegate orig) = hooks[__originalMethod];
             to.Invoke(null, [orig, __instance, .. __args]);
             return false;
         }

@@ -81,7 +81,7 @@ namespace meadowMeow
             // Stored statically because FindFromPlayer is a predicate with no other way to reach
             // the sender.
             rPCEvent = rpcEvent;
-            OnlinePhysicalObject opo = OnlineManager.lobby.playerAvatars.Find(FindFromPlayer).Value.FindEntity() as OnlinePhysicalObject;
+            OnlinePhysicalObject opo = OnlineManager.lobby.playerAvatars.Find(FindFromPlayer).Value?.FindEntity() as OnlinePhysicalObject;
             try
             {
                 // Flag set so the DoMeow hook below plays this meow locally instead of

@@ -30,7 +30,7 @@ namespace meadowMeow
             return obj.Key == OnlineManager.mePlayer;
         }
 
-        public static void PushToMeowMod_PushToMeowMain_DoMeow(Action<PushToMeowMod.PushToMeowMain, Player, bool> orig, PushToMeowMod.PushToMeowMain self, Player player, bool isShortMeow)
+        public static void PushToMeowMod_PushToMeowMain_DoMeow(Action<PushToMeowMain, Player, bool> orig, PushToMeowMain self, Player player, bool isShortMeow)
         {
             // Outside a lobby, or while replaying a received meow, the call passes straight
             // through to the original DoMeow.
@@ -56,7 +56,7 @@ namespace meadowMeow
         {
             PLogger = Logger;
             // Detours DoMeow on PushToMeowMain so every meow passes through the handler above.
-            new Hook(typeof(PushToMeowMod.PushToMeowMain).GetMethod("DoMeow"), typeof(MeadowMeowMain).GetMethod("PushToMeowMod_PushToMeowMain_DoMeow"));
+            new Hook(typeof(PushToMeowMain).GetMethod("DoMeow"), typeof(MeadowMeowMain).GetMethod("PushToMeowMod_PushToMeowMain_DoMeow"));
             Logger.LogInfo("Push to Meow comatability with Rain Meadow is probably enabled or something idk");
         }
     }
@@ -64,11 +64,11 @@ namespace meadowMeow
     public static class OnlineMeow
     {
 
-        public static PushToMeowMod.PushToMeowMain PTM = new PushToMeowMod.PushToMeowMain();
+        public static PushToMeowMain PTM = new PushToMeowMain();
 
-        public delegate void OnlMeow(RainMeadow.RPCEvent rpcEvent, bool isShortMeow);
+        public delegate void OnlMeow(RPCEvent rpcEvent, bool isShortMeow);
 
-        public static RainMeadow.RPCEvent rPCEvent = null;
+        public static RPCEvent rPCEvent = null;
 
         public static bool FindFromPlayer(KeyValuePair<OnlinePlayer, OnlineEntity.EntityId> obj)
         {
@@ -76,7 +76,7 @@ namespace meadowMeow
         }
 
         [RPCMethod]
-        public static void Meow(RainMeadow.RPCEvent rpcEvent, bool isShortMeow)
+        public static void Meow(RPCEvent rpcEvent, bool isShortMeow)
         {
             // Stored statically because FindFromPlayer is a predicate with no other way to reach
             // the sender.

@@ -68,11 +68,11 @@ namespace meadowMeow
 
         public delegate void OnlMeow(RPCEvent rpcEvent, bool isShortMeow);
 
-        public static RPCEvent rPCEvent = null;
+        public static RPCEvent currentRpcEvent = null;
 
         public static bool FindFromPlayer(KeyValuePair<OnlinePlayer, OnlineEntity.EntityId> obj)
         {
-            return obj.Key == rPCEvent.from;
+            return obj.Key == currentRpcEvent.from;
         }
 
         [RPCMethod]
@@ -80,7 +80,7 @@ namespace meadowMeow
         {
             // Stored statically because FindFromPlayer is a predicate with no other way to reach
             // the sender.
-            rPCEvent = rpcEvent;
+            currentRpcEvent = rpcEvent;
             OnlinePhysicalObject opo = OnlineManager.lobby.playerAvatars.Find(FindFromPlayer).Value?.FindEntity() as OnlinePhysicalObject;
             try
             {
